@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FendaTec_Test
+{
+    class COMFunctions
+    {
+        public static void GetPortNames(ComboBox cb)
+        {
+            string[] ports = (string[])COMObject.CallMethod("COMPtrLib.COMReceiver", "GetPortNames", new object[] { });
+
+            foreach (string port in ports)
+            {
+                cb.Items.Add(port);
+            }
+            cb.SelectedItem = 1;
+            cb.Text = cb.Items[1].ToString();
+        }
+
+        public static void Send(TextBlock tbReceived, ComboBox cbPort, CheckBox cbOnlyWeight)
+        {
+            var args = new object[] { cbPort.Text, cbOnlyWeight.IsChecked };
+            string[] res = (string[])COMObject.CallMethod("FendaTec.COMReceiver", "GetData", args);
+
+            tbReceived.Text = "Цена: " + res[0] + " Вес: " + res[1] + " Стоимость: " + res[2] + " Результат: " + res[3];
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Reflection;
+using System.Windows;
+
+namespace FendaTec_Test
+{
+    public class COMObject
+    {
+        public static object CallMethod(string COMObject, string COMMethod, object[] args)
+        {
+            Type t = Type.GetTypeFromProgID(COMObject);
+            object o = Activator.CreateInstance(t);
+            try
+            {
+                return t.InvokeMember(COMMethod, BindingFlags.InvokeMethod, null, o, args);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+                return ex.ToString();
+            }
+        }
+    }
+}

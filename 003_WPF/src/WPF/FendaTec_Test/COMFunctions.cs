@@ -7,14 +7,14 @@ namespace FendaTec_Test
     {
         public static void GetPortNames(ComboBox cb)
         {
-            string[] ports = (string[])COMObject.CallMethod("COMPtrLib.COMReceiver", "GetPortNames", new object[] { });
+            string[] ports = (string[])COMObject.CallMethod("FendaTec.COMReceiver", "GetPortNames", new object[] { });
 
             foreach (string port in ports)
             {
                 cb.Items.Add(port);
             }
-            cb.SelectedItem = 1;
-            cb.Text = cb.Items[1].ToString();
+            cb.SelectedIndex = 0;
+            cb.Text = cb.Items[0].ToString();
         }
 
         public static void Send(TextBlock tbReceived, ComboBox cbPort, CheckBox cbOnlyWeight)

@@ -12,9 +12,13 @@ namespace ScaleTests
         public readonly string PortName = Path.Combine(Path.GetTempPath(), "scale-" + Guid.NewGuid().ToString("N"));
         private readonly Process scale;
 
-        public ScaleFixture()
+        public ScaleFixture() : this("1.250 120.40")
         {
-            scale = Process.Start(new ProcessStartInfo("python3", "scale.py " + PortName + " 1.250 120.40")
+        }
+
+        protected ScaleFixture(string scaleArguments)
+        {
+            scale = Process.Start(new ProcessStartInfo("python3", "scale.py " + PortName + " " + scaleArguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -30,6 +34,13 @@ namespace ScaleTests
         }
     }
 
+    public class ShortAnswerScaleFixture : ScaleFixture
+    {
+        public ShortAnswerScaleFixture() : base("1.250 120.40 10")
+        {
+        }
+    }
+
     // ER_JR_Test's Sender and FendaTec's COMReceiver, one scale port for both, one test at a time
     public class GetDataTests : IClassFixture<ScaleFixture>
     {
@@ -40,7 +51,7 @@ namespace ScaleTests
             port = scale.PortName;
         }
 
-        private static string[] GetData(string part, string portName, bool mode)
+        internal static string[] GetData(string part, string portName, bool mode)
         {
             return part == "ER_JR_Test" ? Sender.GetData(portName, mode) : new COMReceiver().GetData(portName, mode);
         }
@@ -63,6 +74,22 @@ namespace ScaleTests
         public void PortThatCannotOpen(string part)
         {
             Assert.Equal("#100", GetData(part, port + ".none", true)[3]);
+        }
+    }
+
+    public class ShortAnswerTests : IClassFixture<ShortAnswerScaleFixture>
+    {
+        private readonly string port;
+
+        public ShortAnswerTests(ShortAnswerScaleFixture scale)
+        {
+            port = scale.PortName;
+        }
+
+        [Theory, InlineData("ER_JR_Test", true), InlineData("ER_JR_Test", false), InlineData("FendaTec", true), InlineData("FendaTec", false)]
+        public void AcknowledgedButAnswerTooShort(string part, bool mode)
+        {
+            Assert.Equal("#105", GetDataTests.GetData(part, port, mode)[3]);
         }
     }
 }

@@ -142,12 +142,16 @@ namespace ER_JR_Test
                                 if (mode == true)
                                 {
                                     recvstr = SendData(DC1, ref serialPort);
-                                    ScaleData[1] = recvstr = StringHandler.DC1Handler(ReadData(msglenDC1, serialPort));
+                                    recvstr = ReadData(msglenDC1, serialPort);
+                                    if (recvstr != ERR_READ && recvstr != ERR_LEN)
+                                        ScaleData[1] = recvstr = StringHandler.DC1Handler(recvstr);
                                 }
                                 else if (mode == false)
                                 {
                                     recvstr = SendData(DC2, ref serialPort);
-                                    ScaleData = StringHandler.DC2Handler(ReadData(msglenDC2, serialPort));
+                                    recvstr = ReadData(msglenDC2, serialPort);
+                                    if (recvstr != ERR_READ && recvstr != ERR_LEN)
+                                        ScaleData = StringHandler.DC2Handler(recvstr);
                                 }
                             }
                             else

@@ -145,13 +145,17 @@ namespace FendaTec
                             if (mode)
                             {
                                 message = SendData(DC1, ref port);
-                                data[1] = message = StringHandler.DC1Handler((ReadData(msglenDC1, port)));
+                                message = ReadData(msglenDC1, port);
+                                if (message != ERR_READ && message != ERR_LEN)
+                                    data[1] = message = StringHandler.DC1Handler(message);
                             }
                             else
                                 if (!mode)
                                 {
                                     message = SendData(DC2, ref port); 
-                                    data = StringHandler.DC2Handler((ReadData(msglenDC2, port)));
+                                    message = ReadData(msglenDC2, port);
+                                    if (message != ERR_READ && message != ERR_LEN)
+                                        data = StringHandler.DC2Handler(message);
                                 }
                             }
                         else

@@ -9,9 +9,9 @@ namespace FendaTec_Test
         public static object CallMethod(string COMObject, string COMMethod, object[] args)
         {
             Type t = Type.GetTypeFromProgID(COMObject);
-            object o = Activator.CreateInstance(t);
             try
             {
+                object o = Activator.CreateInstance(t);
                 return t.InvokeMember(COMMethod, BindingFlags.InvokeMethod, null, o, args);
             }
             catch (Exception ex)

@@ -74,9 +74,8 @@ namespace ER_JR_Test
         }
         public static void ClearReadBuffer(SerialPort port)
         {
-            int currbyte = 0;
             while (port.BytesToRead != 0)
-                currbyte = port.ReadByte();
+                port.ReadByte();
         }
         public static string ReadBuffer(System.Collections.Generic.List<int> data, SerialPort port, int msglen)
         {
@@ -120,9 +119,9 @@ namespace ER_JR_Test
             }
             return message;
         }
-        public static string[] GetData(string portName, bool?  mode)
+        public static string[] GetData(string portName, bool? mode)
         {
-                            var serialPort = SetSerialPort(portName);
+                var serialPort = SetSerialPort(portName);
                 SetTimeouts(serialPort, 1500, 1500);
                 string recvstr = "";
 

@@ -23,7 +23,7 @@ namespace FendaTec
         private const string ERR_LEN = "#105";
         
         private static readonly string ENQ = ((int)DataString.ENQ).ToString();
-        private static readonly int ACK = ((int)DataString.ACK);
+        private static readonly int ACK = (int)DataString.ACK;
         private static readonly string DC1 = ((int)DataString.DC1).ToString();
         private static readonly string DC2 = ((int)DataString.DC2).ToString();
         
@@ -39,60 +39,59 @@ namespace FendaTec
 
         public string SendData(string sndmsg, ref SerialPort port)
         {
-            string exeption = "";
+            string error = "";
             ClearReadBuffer(port);
             try
             {
                 string message = Convert.ToChar(Convert.ToInt32(sndmsg)).ToString();
                 port.Write(message);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                exeption = ERR_WRITE;
+                error = ERR_WRITE;
             }
            
-            return exeption;
+            return error;
             
         }
         public string ReadData(int msglen, SerialPort port)
         {
-           string exeption = "";
+           string message = "";
            List<int> data = new List<int>();
            try
            {
                 Thread.Sleep(300);
                 if (port.BytesToRead == 0)
-                    exeption = ERR_READ;
+                    message = ERR_READ;
                 else
                 if (port.BytesToRead >= msglen)
-                    exeption = ReadBuffer(data, port, msglen);
-                else exeption = ERR_LEN;
+                    message = ReadBuffer(data, port, msglen);
+                else message = ERR_LEN;
                 
            }
-           catch (Exception e)
+           catch (Exception)
            {
-               exeption = ERR_READ;
+               message = ERR_READ;
            }
 
-               return exeption;
+               return message;
         }
         public void ClearReadBuffer(SerialPort port)
         {
-            int data = 0;
             while (port.BytesToRead != 0)
-                data = port.ReadByte();
+                port.ReadByte();
         }
         public string ReadBuffer(List<int> data, SerialPort port, int msglen)
         {
-            string exeption = "";
-            int buffer = 0;
+            string message = "";
+            int currbyte = 0;
             for (int i = 0; i < msglen; i++)
             {
-                buffer = port.ReadByte();
-                exeption += Convert.ToChar(buffer).ToString();
-                data.Add(buffer);
+                currbyte = port.ReadByte();
+                message += Convert.ToChar(currbyte).ToString();
+                data.Add(currbyte);
             }
-            return exeption;
+            return message;
         }
         public string OpenPort(SerialPort port, string message)
         {
@@ -100,7 +99,7 @@ namespace FendaTec
             {
                 port.Open();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 message = ERR_OPEN;
             }
@@ -119,7 +118,7 @@ namespace FendaTec
             { 
                 port.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 message = ERR_CLOSE;
             }

@@ -20,8 +20,8 @@ namespace ER_JR_Test
         {
             if (cbPorts.SelectedIndex != -1)
             {
-                var str = Sender.GetData(cbPorts.Text, cbW.IsChecked);
-                lbWeight.Content = "Цена: " + str[0] + " Вес: " + str[1]  + " Стоимость: " + str[2] + " Результат: " + str[3];
+                var data = Sender.GetData(cbPorts.Text, cbW.IsChecked);
+                lbWeight.Content = "Цена: " + data[0] + " Вес: " + data[1] + " Стоимость: " + data[2] + " Результат: " + data[3];
             }
             else MessageBox.Show("Выберите порт!");
         }

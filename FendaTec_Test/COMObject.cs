@@ -6,13 +6,13 @@ namespace FendaTec_Test
 {
     public class COMObject
     {
-        public static object CallMethod(string COMObject, string COMMethod, object[] args)
+        public static object CallMethod(string progID, string methodName, object[] args)
         {
-            Type t = Type.GetTypeFromProgID(COMObject);
+            Type t = Type.GetTypeFromProgID(progID);
             try
             {
                 object o = Activator.CreateInstance(t);
-                return t.InvokeMember(COMMethod, BindingFlags.InvokeMethod, null, o, args);
+                return t.InvokeMember(methodName, BindingFlags.InvokeMethod, null, o, args);
             }
             catch (Exception ex)
             {

@@ -20,7 +20,7 @@ namespace Setup
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-          System.EnterpriseServices.Internal.Publish p = new System.EnterpriseServices.Internal.Publish();
+          System.EnterpriseServices.Internal.Publish publish = new System.EnterpriseServices.Internal.Publish();
           System.Runtime.InteropServices.RegistrationServices registrationServices = new System.Runtime.InteropServices.RegistrationServices();
 
           if (this.tb1.Text != "")
@@ -29,7 +29,7 @@ namespace Setup
               {
                   try
                   {
-                      p.GacInstall(new System.IO.FileInfo(this.tb1.Text).FullName);
+                      publish.GacInstall(new System.IO.FileInfo(this.tb1.Text).FullName);
                       System.Reflection.Assembly buildAssembly = System.Reflection.Assembly.LoadFrom(new System.IO.FileInfo(this.tb1.Text).FullName);
                       registrationServices.RegisterAssembly(buildAssembly, System.Runtime.InteropServices.AssemblyRegistrationFlags.SetCodeBase);
                   }
@@ -44,7 +44,7 @@ namespace Setup
                   {
                       System.Reflection.Assembly buildAssembly = System.Reflection.Assembly.LoadFrom(new System.IO.FileInfo(this.tb1.Text).FullName);
                       registrationServices.UnregisterAssembly(buildAssembly);
-                      p.GacRemove(new System.IO.FileInfo(this.tb1.Text).FullName);
+                      publish.GacRemove(new System.IO.FileInfo(this.tb1.Text).FullName);
 
                   }
                   catch (System.Exception Exp)
